@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RouletteItemScript : MonoBehaviour {
+
+	public Texture2D textureDisplayed;
+
+	public void ChangeMatDisplayed()
+	{
+		GetComponent<Renderer>().material.SetTexture(0, textureDisplayed);
+	}
+}

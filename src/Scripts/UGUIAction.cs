@@ -1,0 +1,6 @@
+public interface UGUIAction {
+
+    void OnClickStart();
+
+    void OnClickSoundOnOff();
+}
