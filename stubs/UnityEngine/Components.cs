@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
         public float mass = 1f;
         public Vector3 velocity;
 
@@ -34,7 +33,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public string state;
         readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
         readonly List<(string parameter, bool value, string message, float seconds)> events = new List<(string, bool, string, float)>();
 
@@ -47,7 +45,7 @@ namespace UnityEngine
             Fire(name, value);
         }
         public void SetTrigger(string name) => Fire(name, true);
-        public void Play(string stateName) => state = stateName;
+        public void Play(string stateName) { }
 
         void Fire(string parameter, bool value)
         {
@@ -95,8 +93,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     public static class Gizmos

@@ -93,15 +93,10 @@ namespace UnityEngine
         [NonSerialized] internal GameObject owner;
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public override string name { get => owner.name; set => owner.name = value; }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
         public bool CompareTag(string tag) => owner.CompareTag(tag);
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value = null) => owner.BroadcastMessage(methodName, value);
     }
 
     public class Behaviour : Component

@@ -18,7 +18,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float unscaledDeltaTime => 1f / 60f;
         public static float deltaTime => unscaledDeltaTime * timeScale;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
 
         internal static void Advance()
         {

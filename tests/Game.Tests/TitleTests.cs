@@ -73,6 +73,12 @@ public class TitleTests : Play
         Click("ButtonBat4");
         Assert.Equal(3, AppManager.selectedBatNum);
         Assert.Equal(("Long Bat", "Lv.2"), (TextOf("TextBatName"), TextOf("TextBatLevel")));
+        Click("ButtonStart");
+        Host.Frame();
+        Assert.Equal((false, true), (Find("BatModel1") != null, Find("BatModel4") != null));
+        Host.Press(375, 600);
+        Host.Release(375, 600);
+        Assert.Contains("SE_SwingM", Playing());
     }
 
     [Fact]
