@@ -83,7 +83,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [NonSerialized] Material instance;
-        public Material material { get => instance ?? (instance = new Material()); set => instance = value; }
+        public Material material => instance ?? (instance = new Material());
     }
 
     public class Light : Behaviour
