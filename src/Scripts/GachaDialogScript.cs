@@ -166,7 +166,7 @@ public class GachaDialogScript : MonoBehaviour {
 			
 			groupPanelEnd.alpha -= Time.deltaTime * 3.0f;
 			groupImageBG.alpha = groupPanelEnd.alpha;
-			groupPanelStop.alpha = groupPanelEnd.alpha;
+			groupPanelStop.alpha -= Time.deltaTime * 3.0f;
 			yield return new WaitForEndOfFrame();
 			
 		}
@@ -297,7 +297,7 @@ public class GachaDialogScript : MonoBehaviour {
 		for (int i = 0; i < useList.Length; i++)
 		{
 			resultNum += useList[i];
-			if (randomNum <= resultNum)
+			if (randomNum < resultNum)
 				return i;
 		}
 		return 0;

@@ -75,9 +75,9 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
-        public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
-        public Texture GetTexture(int nameID) => textures.TryGetValue(nameID, out Texture t) ? t : null;
+        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        public void SetTexture(string name, Texture value) => textures[name] = value;
+        public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
     }
 
     public class Renderer : Component

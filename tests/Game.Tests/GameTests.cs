@@ -34,10 +34,10 @@ public class GameTests : Play
         Assert.NotNull(Find("Pitcher_1S"));
         Assert.Null(Find("Pitcher_1"));
         var land = Find("Landscape").GetComponent<LandscapeController>();
-        Assert.Equal("LightNight", land.mtlLight.GetTexture(0).name);
-        Assert.Equal("SkyNight", land.skyMap.skyMaterial.GetTexture(0).name);
+        Assert.Equal("LightNight", land.mtlLight.GetTexture("_MainTex").name);
+        Assert.Equal("SkyNight", land.skyMap.skyMaterial.GetTexture("_MainTex").name);
         Assert.Equal(0.86f, land.mainLight.intensity);
-        Assert.Equal("Grass", Find("Field").GetComponent<Renderer>().material.GetTexture(0).name);
+        Assert.Equal("Grass", Find("Field").GetComponent<Renderer>().material.GetTexture("_MainTex").name);
         for (int i = 0; i < 10; i++) Pitch(i < 3, "HomeRunZone");
         Host.Run(12f);
         Assert.Equal(3, Game.homerunCount);
@@ -78,7 +78,7 @@ public class GameTests : Play
         Assert.True(Host.Trigger("Ball(Clone)", "HomeRunZone"));
         Assert.Equal((int)((flown.magnitude + 15f) * 3.28084f) + " ft", TextOf("TextHomeRunDistance"));
         Assert.Equal(1, gc.homerunCount);
-        Assert.Equal("GuestCheer", Find("Guests").GetComponent<Renderer>().material.GetTexture(0).name);
+        Assert.Equal("GuestCheer", Find("Guests").GetComponent<Renderer>().material.GetTexture("_MainTex").name);
         Assert.False(Host.Trigger("Ball(Clone)", "FoulZoneLeft"));
         Host.Run(2f);
         Assert.NotNull(Find("MainCamera"));
@@ -166,7 +166,8 @@ public class GameTests : Play
         Click("ButtonPause");
         Host.Run(1f);
         Click("ButtonPauseExit");
-        Host.Run(1f);
+        Host.Run(2f);
+        Assert.Contains("BGM_Title", Playing());
         Assert.NotNull(Find("PanelEnemySelect"));
         Assert.Same(app, Assert.Single(Host.Active<AppManager>()));
         Assert.Single(Host.Active<SoundManager>());

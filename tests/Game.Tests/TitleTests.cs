@@ -97,15 +97,16 @@ public class TitleTests : Play
     {
         Start();
         App.data.AddCoin(600);
+        UnityEngine.Random.InitState(26); // draws 29 of 95: the first number past bat 1's weight of 29
         Click("ButtonGacha", "ButtonGachaSpin");
         Assert.Equal("100", TextOf("TextCoin"));
         Assert.True(Host.RunUntil(() => Find("ButtonGachaOK") != null && Find("PanelGachaEnd").GetComponent<CanvasGroup>().blocksRaycasts, 20f));
         int won = Enumerable.Range(0, 9).Single(i => App.data.batData[i] != firstOpen[i]);
-        Assert.Equal(firstOpen[won] + 1, App.data.batData[won]);
+        Assert.Equal((1, 1), (won, App.data.batData[won]));
         Assert.Equal((App.GetBatNames(won), "Lv." + App.data.batData[won]), (TextOf("DialogGachaResultMessage"), TextOf("DialogGachaResultLevel")));
         int notOwned = App.data.batData.IndexOf(0);
-        Assert.Equal("BatDisplayed1", Find("RouletteItem1(Clone)").GetComponent<Renderer>().material.GetTexture(0).name);
-        Assert.Null(Find("RouletteItem" + (notOwned + 1) + "(Clone)").GetComponent<Renderer>().material.GetTexture(0));
+        Assert.Equal("BatDisplayed1", Find("RouletteItem1(Clone)").GetComponent<Renderer>().material.GetTexture("_MainTex").name);
+        Assert.Null(Find("RouletteItem" + (notOwned + 1) + "(Clone)").GetComponent<Renderer>().material.GetTexture("_MainTex"));
         Click("ButtonGachaOK");
         Host.Run(2f);
         Assert.Null(Find("CanvasDialogGacha(Clone)"));

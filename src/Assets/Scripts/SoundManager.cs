@@ -124,12 +124,13 @@ public class SoundManager : MonoBehaviour
       return;
     }
 
+    StopAllCoroutines();
+    BGMsource.volume = volume.BGM;
     if (BGMsource.clip == BGM[index])
     {
       return;
     }
 
-    BGMsource.volume = volume.BGM;
     BGMsource.Stop();
     BGMsource.clip = BGM[index];
     BGMsource.Play();

@@ -41,7 +41,7 @@ public class TextLocalizer : MonoBehaviour
           text.fontSize = fontSizeJp;
         }
       }
-      else
+      else if (sEnglish != string.Empty)
       {
         string target = sEnglish.Replace("◆", "\n");
         text.text = target;

@@ -21,9 +21,9 @@ public class GuestActionScript : MonoBehaviour {
 		int ct = 0;
 		while(ct < 12)
 		{
-			myMaterial.SetTexture(0, myTexture[1]);
+			myMaterial.SetTexture("_MainTex", myTexture[1]);
 			yield return new WaitForSeconds(0.2f);
-			myMaterial.SetTexture(0, myTexture[0]);
+			myMaterial.SetTexture("_MainTex", myTexture[0]);
 			yield return new WaitForSeconds(0.2f);
 			ct++;
 		}

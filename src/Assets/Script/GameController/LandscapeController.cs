@@ -24,13 +24,13 @@ public class LandscapeController : MonoBehaviour
 		if (b)
 		{
 			skyMap.time = 0;
-			mtlLight.SetTexture(0, textureLight[1]);
+			mtlLight.SetTexture("_MainTex", textureLight[1]);
 			mainLight.intensity = 0.86f;
 		}
 		else
 		{
 			skyMap.time = 12;
-			mtlLight.SetTexture(0, textureLight[0]);
+			mtlLight.SetTexture("_MainTex", textureLight[0]);
 			mainLight.intensity = 0.82f;
 		}
 	}

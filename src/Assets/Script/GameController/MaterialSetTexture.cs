@@ -8,7 +8,7 @@ public class MaterialSetTexture : MonoBehaviour
     void Start()
     {
         myMaterial = GetComponent<Renderer>().material;
-        myMaterial.SetTexture(0, texture);
+        myMaterial.SetTexture("_MainTex", texture);
     }
 
     void Update()

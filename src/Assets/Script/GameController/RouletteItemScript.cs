@@ -6,6 +6,6 @@ public class RouletteItemScript : MonoBehaviour {
 
 	public void ChangeMatDisplayed()
 	{
-		GetComponent<Renderer>().material.SetTexture(0, textureDisplayed);
+		GetComponent<Renderer>().material.SetTexture("_MainTex", textureDisplayed);
 	}
 }

@@ -9,6 +9,6 @@ public class SkyMapScript : MonoBehaviour {
 	void Update()
 	{
 		bool isNight = time < 6 || time >= 18;
-		skyMaterial.SetTexture(0, skyTextures[isNight ? 1 : 0]);
+		skyMaterial.SetTexture("_MainTex", skyTextures[isNight ? 1 : 0]);
 	}
 }
