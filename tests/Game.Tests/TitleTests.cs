@@ -97,7 +97,7 @@ public class TitleTests : Play
     {
         Start();
         App.data.AddCoin(600);
-        UnityEngine.Random.InitState(26); // draws 29 of 95: the first number past bat 1's weight of 29
+        UnityEngine.Random.InitState(26); // draws 29 of 95: the first number past the first bat's weight of 29, so index 1 wins
         Click("ButtonGacha", "ButtonGachaSpin");
         Assert.Equal("100", TextOf("TextCoin"));
         Assert.True(Host.RunUntil(() => Find("ButtonGachaOK") != null && Find("PanelGachaEnd").GetComponent<CanvasGroup>().blocksRaycasts, 20f));
