@@ -35,7 +35,7 @@ public class RouletteController : MonoBehaviour {
     private float[] angles;
 
     private bool flagRouletteMove;
-	private bool flagRouletteStop;
+	private bool flagRouletteStop = true;
 
 	private float stopAngle;
 
