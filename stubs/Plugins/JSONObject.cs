@@ -11,7 +11,7 @@ namespace Boomlagoon.JSON
 
         public static JSONObject Parse(string text) => new JSONObject(JsonDocument.Parse(text).RootElement);
 
-        public string GetString(string key) => root.TryGetProperty(key, out JsonElement v) ? v.ToString() : null;
+        public string GetString(string key) => root.TryGetProperty(key, out JsonElement v) ? v.ToString() : string.Empty;
 
         public double GetNumber(string key) => root.TryGetProperty(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetDouble() : 0;
     }
