@@ -9,7 +9,16 @@ namespace Boomlagoon.JSON
 
         JSONObject(JsonElement root) { this.root = root; }
 
-        public static JSONObject Parse(string text) => new JSONObject(JsonDocument.Parse(text).RootElement);
+        // Text that is not a JSON object parses to null.
+        public static JSONObject Parse(string text)
+        {
+            try
+            {
+                JsonElement root = JsonDocument.Parse(text).RootElement;
+                return root.ValueKind == JsonValueKind.Object ? new JSONObject(root) : null;
+            }
+            catch (JsonException) { return null; }
+        }
 
         public string GetString(string key) => root.TryGetProperty(key, out JsonElement v) ? v.ToString() : string.Empty;
 

@@ -79,7 +79,8 @@ public class WebConfig : MonoBehaviour
 
 		WWW www = new WWW (ConfigURL);
 		yield return www;
-		if (www.error != null) {
+		JSONObject json = (www.error == null) ? JSONObject.Parse(www.text) : null;
+		if (json == null) {
 			Debug.Log ("ConnectConfigFile Error:" + www.error);
 			error = true;
 		} else {
@@ -88,7 +89,6 @@ public class WebConfig : MonoBehaviour
 			//Json Obj
 			string langMark = (isJP)?"JP":"EN";
 
-			JSONObject json = JSONObject.Parse(www.text);
 
 
 			shareFormat = json.GetString ("SHARE FORMAT " + langMark);
